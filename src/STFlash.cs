@@ -2,7 +2,7 @@ using Agilent.NPITestbase.Base;
 
 namespace Agilent.NPIM943X.Flash
 {
-    class STFlash : Flash
+    public class STFlash : Agilent.NPITestbase.Base.Flash
     {
         /// <summary>
         /// 32 × 32 × 8 × 1056 = 8,650,752 bytes, which matches the size.
