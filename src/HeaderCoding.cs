@@ -130,9 +130,9 @@ namespace Agilent.NPIM943X.Flash
             value += (short)(HeaderInfor[Index + 1]);
             Index += StrLength;
 
-            // An arithmetic shift, so a first field at 1024 or above comes back negative, because
-            // the word's top bit is set.
-            temp_value = (short)(value >> 5);
+            // An unsigned shift, so a first field at 1024 or above, which sets the word's top bit,
+            // comes back as its upper 11 bits.
+            temp_value = (short)((ushort)value >> 5);
             StrLength = Int16ToCharArray(temp_value, ref data);
             Array.Copy(data, 0, HeaderInAscii, Index_Value, StrLength);
             Index_Value += StrLength;

@@ -17,10 +17,12 @@ namespace Agilent.NPIM943X.Flash.Tests
             Assert.Equal(new byte[] { 0x14, 0x28, 0x02, 0x00 }, header[60..64]);
         }
 
-        [Fact]
-        public void HeaderDecode_GivesBackEncodedText_FullWidthEmptyAndZeroFields()
+        [Theory]
+        [InlineData("1023,31,ABCDEFGHIJKL,XYZ,12345,B,,0,200")]
+        // 2047 sets the first word's top bit: (2047 << 5) + 0 = 0xFFE0.
+        [InlineData("2047,0,SN1,P,AB123,A,T,1,2")]
+        public void HeaderDecode_GivesBackEncodedText_FullWidthEmptyAndZeroFields(string text)
         {
-            string text = "1023,31,ABCDEFGHIJKL,XYZ,12345,B,,0,200";
             byte[] header = new byte[64];
             byte[] ascii = new byte[128];
             HeaderCoding.HeaderEncode(Encoding.ASCII.GetBytes(text), ref header);
