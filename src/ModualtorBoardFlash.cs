@@ -111,7 +111,7 @@ namespace Agilent.NPIM943X.Flash
             }
             else if (Flash_Selected == Flash_Select.ISF)
             {
-                AssembleValue |= 0x3;
+                AssembleValue |= ISF_SPI;
             }
             // The 6-bit head (010 followed by the device code) is left-aligned in the first byte.
             OutputBuffer[0] = (byte)(AssembleValue << 2);
