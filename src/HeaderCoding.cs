@@ -126,8 +126,8 @@ namespace Agilent.NPIM943X.Flash
             //Decode header
             //version and revision
             StrLength = 2;
-            value = (short)((short)HeaderInfor[Index] << 8);
-            value += (short)(HeaderInfor[Index + 1]);
+            value = (short)(HeaderInfor[Index] << 8);
+            value += HeaderInfor[Index + 1];
             Index += StrLength;
 
             // An unsigned shift, so a first field at 1024 or above, which sets the word's top bit,
@@ -205,8 +205,8 @@ namespace Agilent.NPIM943X.Flash
 
             //Data Format
             StrLength = 2;
-            value = (short)((short)HeaderInfor[Index] << 8);
-            value += (short)(HeaderInfor[Index + 1]);
+            value = (short)(HeaderInfor[Index] << 8);
+            value += HeaderInfor[Index + 1];
             Index += StrLength;
             StrLength = Int16ToCharArray(value, ref data);
             Array.Copy(data, 0, HeaderInAscii, Index_Value, StrLength);
@@ -216,8 +216,8 @@ namespace Agilent.NPIM943X.Flash
 
             //f## of header (PROT)
             StrLength = 2;
-            value = (short)((short)HeaderInfor[Index] << 8);
-            value += (short)(HeaderInfor[Index + 1]);
+            value = (short)(HeaderInfor[Index] << 8);
+            value += HeaderInfor[Index + 1];
             Index += StrLength;
             StrLength = Int16ToCharArray(value, ref data);
             Array.Copy(data, 0, HeaderInAscii, Index_Value, StrLength);
@@ -252,7 +252,7 @@ namespace Agilent.NPIM943X.Flash
         {
             int temp;
             short i;
-            int Length = (int)value;
+            int Length = value;
             if (value == 0)
             {
                 i = 1;
@@ -264,7 +264,7 @@ namespace Agilent.NPIM943X.Flash
                 while (Length != 0)
                 {
                     temp = Length % 10;
-                    Length = (int)(Length / 10);
+                    Length = Length / 10;
                     CharArray[i] = (byte)(temp + 48);
 
                     i++;
