@@ -24,7 +24,6 @@ namespace Agilent.NPIM943X.Flash
         {
             byte[][] str = new byte[9][];
             int Index = 0;
-            int[] Addr = new int[9];
             int temp_Value = 0, j = 0;
             short value = 0;
 
@@ -37,7 +36,6 @@ namespace Agilent.NPIM943X.Flash
             {
                 if (HeaderInAscii[j] == ',')
                 {
-                    Addr[Index] = j;
                     Array.ConstrainedCopy(HeaderInAscii, temp_Value, str[Index], 0, (j - temp_Value));
                     Index++;
                     temp_Value = j + 1;

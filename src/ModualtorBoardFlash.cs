@@ -100,7 +100,6 @@ namespace Agilent.NPIM943X.Flash
 
             long NumBit = 0;
             int AssembleValue = 0;
-            int temp_Value = 0;
             int data = 0;
             byte temp_data = 0;
             AssembleValue = Modulator_SPI_Head;
@@ -124,16 +123,13 @@ namespace Agilent.NPIM943X.Flash
                     // byte cannot leak through.
                     if ((temp_data & (1 << j)) == 0)
                     {
-                        temp_Value = ~(3 << (j * 2));
-                        temp_Value = temp_Value & data;
+                        data &= ~(3 << (j * 2));
                     }
 
                     else
                     {
-                        temp_Value = (3 << (2 * j));
-                        temp_Value = temp_Value | data;
+                        data |= 3 << (2 * j);
                     }
-                    data = temp_Value;
                 }
 
                 OutputBuffer[i * 2 + 1] = (byte)(data >> 8);

@@ -51,8 +51,7 @@ namespace Agilent.NPIM943X.Flash
         /// </summary>
         public override long DataCompose_WriteEnable(bool Enable, ref byte[] OutputBuffer)
         {
-            long NumByte = 0;
-            NumByte = 1;
+            long NumByte = 1;
             byte cmd = 0x06;
             if (Enable)
             {
@@ -97,8 +96,7 @@ namespace Agilent.NPIM943X.Flash
         }
         public override long DataCompose_SectorErase(int StartAdress, ref byte[] OutputBuffer)
         {
-            long NumByte = 0;
-            NumByte = 4;
+            long NumByte = 4;
             byte cmd = 0xd8;
             OutputBuffer[0] = cmd;
             OutputBuffer[1] = (byte)(StartAdress >> 16);
@@ -113,8 +111,7 @@ namespace Agilent.NPIM943X.Flash
         /// </summary>
         public override long DataCompose_PageProgramThroughBuffer(int StartAdress, int Buffer_Select, ref byte[] InputBuffer, long DataLength_Bytes, ref byte[] OutputBuffer)
         {
-            long NumByte = 0;
-            NumByte = 4 + DataLength_Bytes;
+            long NumByte = 4 + DataLength_Bytes;
             byte cmd = 0x0a;
             OutputBuffer[0] = cmd;
             OutputBuffer[1] = (byte)(StartAdress >> 16);
@@ -129,8 +126,7 @@ namespace Agilent.NPIM943X.Flash
         /// </summary>
         public override long DataCompose_StatusRead(ref byte[] OutputBuffer)
         {
-            long NumByte = 0;
-            NumByte = 1;
+            long NumByte = 1;
             byte cmd = 0x05;
             OutputBuffer[0] = cmd;
             return NumByte;
