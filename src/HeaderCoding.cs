@@ -24,7 +24,7 @@ namespace Agilent.NPIM943X.Flash
         {
             byte[][] str = new byte[9][];
             int Index = 0;
-            int temp_Value = 0, j = 0;
+            int FieldStart = 0, j = 0;
             short value = 0;
 
             //separate each field of header
@@ -36,13 +36,13 @@ namespace Agilent.NPIM943X.Flash
             {
                 if (HeaderInAscii[j] == ',')
                 {
-                    Array.ConstrainedCopy(HeaderInAscii, temp_Value, str[Index], 0, (j - temp_Value));
+                    Array.ConstrainedCopy(HeaderInAscii, FieldStart, str[Index], 0, (j - FieldStart));
                     Index++;
-                    temp_Value = j + 1;
+                    FieldStart = j + 1;
                 }
             }
 
-            Array.ConstrainedCopy(HeaderInAscii, temp_Value, str[Index], 0, (j - temp_Value));
+            Array.ConstrainedCopy(HeaderInAscii, FieldStart, str[Index], 0, (j - FieldStart));
             //encode header
 
             value = CharArrayToInt16(str[0]);
